@@ -13,12 +13,9 @@ using Velranex.Core.Models.Eeszt;
 using Velranex.Core.Models.Neak;
 using Velranex.Core.Models.User;
 using Velranex.Core.Models.User.Registration;
-using Velranex.Core.Models.User.UserTableSettings;
 using Velranex.Core.Models.UserCreationPackage;
 using Velranex.Core.Models.UserRelationship;
 using Velranex.Core.Models.User.Profile;
-using Velranex.Core.Models.User.Profile.HealthProfessionalProfileElements;
-using Velranex.Core.Models.User.Profile.PartnerProfileElements;
 using Velranex.Core.Models.User.Profile.EesztElements;
 using Velranex.Core.Models.User.Profile.MedicalProfileElements;
 using Velranex.Core.Models.User.Profile.PersonalProfileElements;
@@ -32,8 +29,6 @@ using Velranex.Core.Interfaces.Services;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Velranex.Core.Dtos.UI;
-using Velranex.Core.Dtos.User.Response.HealthProfessionalProfileElements;
-using Velranex.Core.Dtos.User.Response.PartnerProfileElements;
 using Velranex.Core.Dtos.User.Response.EesztElements;
 using Velranex.Core.Dtos.Base;
 using Velranex.Core.Dtos.Base.Eeszt;
@@ -47,7 +42,6 @@ using Velranex.Core.Dtos.UserCreationPackage.Request;
 using Velranex.Core.Dtos.Neak;
 using AutoMapper.Extensions.EnumMapping;
 using Velranex.Core.Dtos.Eeszt;
-using Velranex.Core.Models.Bases.Eeszt.PrescriptionElements;
 using Velranex.Core.Dtos.UserRelationship;
 
 namespace Velranex.Core.Implementations.Helpers
@@ -111,9 +105,9 @@ namespace Velranex.Core.Implementations.Helpers
             CreateMap<ApiResponseResult, ApiResult>()
                 .ConvertUsingEnumMapping(opt => opt
                     .MapByName(false)
-                    .MapValue(ApiResponseResult.NotFound, ApiResult.Failure)
-                    .MapValue(ApiResponseResult.NoContent, ApiResult.Success)
-                    .MapValue(ApiResponseResult.OK, ApiResult.Failure));
+                    .MapValue(ApiResponseResult.NotFound, ApiResult.error)
+                    .MapValue(ApiResponseResult.NoContent, ApiResult.success)
+                    .MapValue(ApiResponseResult.OK, ApiResult.success));
             CreateMap<JsonSyntaxErrorResponse, JsonSyntaxError>();
             CreateMap<AddressResponse, Address>();
             CreateMap<AnnouncementResponse, Announcement>();

@@ -1,4 +1,3 @@
-using Velranex.Core.Dtos.File;
 using Velranex.Core.Interfaces.Services;
 using Velranex.Core.Shared.Attachment;
 using System;

@@ -191,7 +191,7 @@ namespace Velranex.Core.Implementations.Services
 
 				// A server-side authentication rejection forces a logout, which clears the stored
 				// token and raises the forced-logout event.
-				if(result.Type == ApiResultType.UnauthenticatedRequest)
+				if(result.Type == ApiResultType.unauthorized)
 				{
 					await this.authenticationService.Logout(true);
 				}
@@ -283,8 +283,8 @@ namespace Velranex.Core.Implementations.Services
 		{
 			return new BackendResult()
 			{
-				Type = ApiResultType.UnauthorizedRequest,
-				Result = ApiResult.AuthenticationFailed
+				Type = ApiResultType.unauthorized,
+				Result = ApiResult.authenticationFailed
 			};
 		}
 

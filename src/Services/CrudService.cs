@@ -139,8 +139,8 @@ namespace Velranex.Core.Implementations.Services
                     // it.
                     response = new BackendResult<List<TModel>>
                     {
-                        Result = ApiResult.EntryNotFound,
-                        Type = ApiResultType.Error,
+                        Result = ApiResult.entryNotFound,
+                        Type = ApiResultType.error,
                         Parameters =
                         {
                             [ApiResultParameter.EntityName] = typeof(TModel).GetFriendlyName(),

@@ -45,7 +45,7 @@ namespace Velranex.Core.Implementations.Services
         {
             // The token is kept in local storage, so it persists beyond the lifetime of this
             // service.
-            storageService = storageFactory.GetStorageService(StorageType.LocalStorage);
+            storageService = storageFactory.GetStorageService(StorageType.Local);
             this.apiService = apiService;
             this.errorService = errorService;
             this.mapper = mapper;
@@ -65,8 +65,8 @@ namespace Velranex.Core.Implementations.Services
 
         private async Task OnLoginStateChanged(IAuthenticationService.LoginStateChangeType changeType)
         {
-            // Only a logout clears the token; other state changes leave it in place.
-            if (changeType == IAuthenticationService.LoginStateChangeType.LoggedOut)
+            // Either kind of logout clears the token; a login leaves it in place.
+            if (changeType is IAuthenticationService.LoginStateChangeType.AfterForcedLogout or IAuthenticationService.LoginStateChangeType.AfterNormalLogoutCall)
             {
                 await storageService.RemoveItem(EESZT_TOKEN_STORAGE_KEY);
             }

@@ -47,7 +47,7 @@ namespace Velranex.Core.Implementations.Services
             BackendResult<List<BackendEventLogEntry>> response = await authenticatedApiClientService.SendAuthenticatedRequest<List<EventLogEntryResponse>, List<BackendEventLogEntry>>(
                 HttpMethod.Get,
                 new() { PATH_LOG, PATH_EVENT_LOG },
-                queryString: query?.GetQueryParams()
+                queryParams: query?.GetQueryParams()
             );
 
             // The callbacks run before the result is checked, so they see failures that the return
@@ -78,7 +78,7 @@ namespace Velranex.Core.Implementations.Services
             BackendResult<List<BackendEventLogEntry>> response = await authenticatedApiClientService.SendAuthenticatedRequest<List<EventLogEntryResponse>, List<BackendEventLogEntry>>(
                 HttpMethod.Get,
                 new() { PATH_LOG, PATH_EVENT_LOG },
-                queryString: new QueryObject().AddFilter("EntryId", id, FilterType.Equal).GetQueryParams()
+                queryParams: new QueryObject().AddFilter("EntryId", id, FilterType.Equal).GetQueryParams()
             );
 
             await errorService.ProcessCallbacks(response, onSuccess, onLogicError, onSyntaxError, onUnspecifiedError);
@@ -107,7 +107,7 @@ namespace Velranex.Core.Implementations.Services
             BackendResult<long> response = await authenticatedApiClientService.SendAuthenticatedRequest<long, long>(
                 HttpMethod.Get,
                 new() { PATH_LOG, PATH_EVENT_LOG, PATH_COUNT },
-                queryString: query?.GetQueryParams()
+                queryParams: query?.GetQueryParams()
             );
 
             await errorService.ProcessCallbacks(response, onSuccess, onLogicError, onSyntaxError, onUnspecifiedError);

@@ -1,5 +1,4 @@
 using Velranex.Core.Interfaces.Services;
-using Velranex.Core.Models.Technical.TextTemplate;
 using SmartFormat;
 using System.Globalization;
 

@@ -93,7 +93,7 @@ namespace Velranex.Core.Implementations.Services
             this.apiClientService = apiClientService;
             // All storage in this service goes to the preferences store, including the cached own
             // user.
-            this.storageService = storageFactory.GetStorageService(StorageType.PREFERENCES);
+            this.storageService = storageFactory.GetStorageService(StorageType.Local);
             this.authenticationService = authenticationService;
             this.attachmentService = attachmentService;
             this.errorService = errorService;
@@ -429,8 +429,8 @@ namespace Velranex.Core.Implementations.Services
                 var resultMulitpleResultException = new BackendResult<UserBaseData>()
                 {
                     Data = null,
-                    Result = Shared.General.ApiResult.NOT_ALLOWED,
-                    Type = Shared.General.ApiResultType.UNDEFINED_REASON,
+                    Result = Shared.General.ApiResult.notAllowed,
+                    Type = Shared.General.ApiResultType.undefinedReason,
                 };
 
                 // This synthetic result goes through the same ProcessCallbacks path as real

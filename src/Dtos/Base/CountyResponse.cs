@@ -1,0 +1,9 @@
+using Velranex.Core.Dtos.Attributes;
+
+namespace Velranex.Core.Dtos.Base
+{
+    [BaseName("county")]
+    public class CountyResponse : BaseResponse
+    {
+    }
+}

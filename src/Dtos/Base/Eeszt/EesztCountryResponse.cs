@@ -1,0 +1,10 @@
+using Velranex.Core.Dtos.Attributes;
+using Velranex.Core.Dtos.Base;
+
+namespace Velranex.Core.Dtos.Base.Eeszt
+{
+    [BaseName("eeszt_country")]
+    public class EesztCountryResponse : BaseResponse
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using Velranex.Core.Dtos.Attributes;
+
+namespace Velranex.Core.Dtos.Base
+{
+    [BaseName("sex")]
+    public class SexResponse : BaseResponse
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Velranex.Core.Dtos.Eeszt
+{
+    public class EesztEszigLoginRequest
+    {
+        public string RidToken { get; set; }
+    }
+}

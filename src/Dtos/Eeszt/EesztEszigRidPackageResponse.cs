@@ -1,0 +1,7 @@
+namespace Velranex.Core.Dtos.Eeszt
+{
+    public class EesztEszigRidPackageResponse
+    {
+        public string RidRequestString { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Velranex.Core.Dtos.Eeszt
+{
+    public class EesztMotpLoginRequest
+    {
+        public string OneTimePassword { get; set; }
+    }
+}

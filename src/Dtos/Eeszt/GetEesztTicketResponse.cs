@@ -1,0 +1,7 @@
+namespace Velranex.Core.Dtos.Eeszt
+{
+    public class GetEesztTicketResponse
+    {
+        public string Ticket { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Velranex.Core.Dtos.General
+{
+    public class DescribedResponseBase : ResponseBase
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Velranex.Core.Dtos.General
+{
+    public class ResponseBase
+    {
+        public int EntryId { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Velranex.Core.Dtos.Neak
+{
+    public class NeakLoginResponse
+    {
+        public string Token { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Velranex.Core.Dtos.Neak
+{
+    public class ReportPurseResponse
+    {
+    }
+}

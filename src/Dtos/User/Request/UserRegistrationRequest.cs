@@ -1,0 +1,6 @@
+namespace Velranex.Core.Dtos.User.Request
+{
+    public class UserRegistrationRequest
+    {
+    }
+}

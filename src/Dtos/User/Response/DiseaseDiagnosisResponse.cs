@@ -1,0 +1,6 @@
+namespace Velranex.Core.Dtos.User.Response
+{
+    public class DiseaseDiagnosisResponse
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using Velranex.Core.Dtos.General;
+
+namespace Velranex.Core.Dtos.UserCreationPackage.Request
+{
+    public class UserCreationPackageRequest : RequestBase
+    {
+        public string Name { get; set; }
+    }
+}

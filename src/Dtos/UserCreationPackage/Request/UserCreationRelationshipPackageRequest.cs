@@ -1,0 +1,6 @@
+namespace Velranex.Core.Dtos.UserCreationPackage.Request
+{
+    public class UserCreationRelationshipPackageRequest
+    {
+    }
+}

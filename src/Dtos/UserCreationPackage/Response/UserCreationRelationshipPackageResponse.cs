@@ -1,0 +1,6 @@
+namespace Velranex.Core.Dtos.UserCreationPackage.Response
+{
+    public class UserCreationRelationshipPackageResponse
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Velranex.Core.Interfaces.Services
+{
+    public interface IStorageServiceFactory
+    {
+        IStorageService GetStorageService(StorageType storageType);
+    }
+}

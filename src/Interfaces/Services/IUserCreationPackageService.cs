@@ -1,0 +1,7 @@
+
+namespace Velranex.Core.Interfaces.Services
+{
+    public interface IUserCreationPackageService : ICrudService<Models.UserCreationPackage.UserCreationPackage>
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using Velranex.Core.Models.UserRelationship;
+
+namespace Velranex.Core.Interfaces.Services
+{
+    public interface IUserRelationshipTypeService : ICrudService<UserRelationshipType>
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace Velranex.Core.Interfaces.Services
+{
+    public enum StorageType
+    {
+        Session,
+        Local
+    }
+}

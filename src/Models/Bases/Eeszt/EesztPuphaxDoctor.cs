@@ -1,0 +1,8 @@
+using Velranex.Core.Models.Bases;
+
+namespace Velranex.Core.Models.Bases.Eeszt
+{
+    public class EesztPuphaxDoctor : Base
+    {
+    }
+}

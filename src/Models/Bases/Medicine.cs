@@ -1,0 +1,6 @@
+namespace Velranex.Core.Models.Bases
+{
+    public class Medicine : Base
+    {
+    }
+}

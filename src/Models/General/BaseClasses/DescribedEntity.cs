@@ -1,0 +1,6 @@
+namespace Velranex.Core.Models.General.BaseClasses
+{
+    public class DescribedEntity : EntityBase
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Velranex.Core.Models.General.BaseClasses
+{
+    public class EntityBase
+    {
+        public int EntryId { get; set; }
+    }
+}

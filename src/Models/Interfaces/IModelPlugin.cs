@@ -1,0 +1,6 @@
+namespace Velranex.Core.Models.Interfaces
+{
+    public interface IModelPlugin<TPluginableModel> where TPluginableModel : IPluginableModel
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Velranex.Core.Models.Neak
+{
+    public class NeakLogin
+    {
+        public string Token { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Velranex.Core.Models.Neak
+{
+    public class PurseReportType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Velranex.Core.Models.Technical.Query
+{
+    public enum FilterType
+    {
+        Equal,
+        Contains,
+        In
+    }
+}

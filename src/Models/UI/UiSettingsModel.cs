@@ -1,0 +1,7 @@
+namespace Velranex.Core.Models.UI
+{
+    public class UiSettingsModel
+    {
+        public static UiSettingsModel Empty { get; } = new UiSettingsModel();
+    }
+}

@@ -1,0 +1,6 @@
+namespace Velranex.Core.Models.User
+{
+    public class NewUserToProject
+    {
+    }
+}

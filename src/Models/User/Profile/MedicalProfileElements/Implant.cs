@@ -1,0 +1,6 @@
+namespace Velranex.Core.Models.User.Profile.MedicalProfileElements
+{
+    public class Implant
+    {
+    }
+}

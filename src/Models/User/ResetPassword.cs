@@ -1,0 +1,7 @@
+namespace Velranex.Core.Models.User
+{
+    public class ResetPassword
+    {
+        public string NewPassword { get; set; }
+    }
+}

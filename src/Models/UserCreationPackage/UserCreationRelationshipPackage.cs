@@ -1,0 +1,6 @@
+namespace Velranex.Core.Models.UserCreationPackage
+{
+    public class UserCreationRelationshipPackage
+    {
+    }
+}

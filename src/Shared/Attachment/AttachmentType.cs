@@ -1,0 +1,10 @@
+namespace Velranex.Core.Shared.Attachment
+{
+    public enum AttachmentType
+    {
+        FormSchema,
+        FormInstance,
+        ProfilePicture,
+        StyleSheet
+    }
+}

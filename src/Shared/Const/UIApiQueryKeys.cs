@@ -1,0 +1,9 @@
+namespace Velranex.Core.Shared.Const
+{
+    public enum UIApiQueryKeys
+    {
+        Scope,
+        ScopeId,
+        RoleIds
+    }
+}

@@ -1,0 +1,9 @@
+namespace Velranex.Core.Shared.General
+{
+    public enum ApiResultParameter
+    {
+        SystemErrorMessage,
+        EntityName,
+        EntityId
+    }
+}

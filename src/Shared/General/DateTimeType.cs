@@ -1,0 +1,9 @@
+namespace Velranex.Core.Shared.General
+{
+    public enum DateTimeType
+    {
+        Date,
+        Time,
+        DateTime
+    }
+}

@@ -1,0 +1,8 @@
+namespace Velranex.Core.Shared.UI
+{
+    public enum UIScopeType
+    {
+        Neutral,
+        User
+    }
+}

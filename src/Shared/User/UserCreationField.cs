@@ -1,0 +1,9 @@
+namespace Velranex.Core.Shared.User
+{
+    public enum UserCreationField
+    {
+        Username,
+        Password,
+        Email
+    }
+}
