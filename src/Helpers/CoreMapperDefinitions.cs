@@ -222,6 +222,7 @@ namespace Velranex.Core.Implementations.Helpers
             CreateMap<UserRole, UserRoleRequest>();
             CreateMap<UserRegistration, UserRegistrationRequest>();
 
+            CreateMap<UserCreationPackage, UserCreationPackageRequest>();
             CreateMap<UserCreationRelationshipPackage, UserCreationRelationshipPackageRequest>();
         }
         /// <summary>

@@ -152,9 +152,11 @@ namespace Velranex.Core.Implementations.Services
         //Response contains data of an unexpected Type (e.g. expected "data": "string" but got "data": "stream")
         private async Task<BackendResult<TModel>> SendRequest<TResponse, TModel>(HttpMethod method, List<string> pathParts, Dictionary<string, string> headers = null, Dictionary<string, string> urlQueryParams = null, HttpContent body = null, Type bodyType = null, Func<BackendResultResponse<TResponse>, BackendResult<TModel>> mappingFunc = null)
         {
-            // The typed call is funnelled through the untyped core. The caller's mapping func is
-            // wrapped with casts between the generic and plain result types.
-            return (BackendResult<TModel>) await SendRequest((x) => mappingFunc((BackendResultResponse<TResponse>) x), method, pathParts, headers, urlQueryParams, body, bodyType, typeof(TResponse), typeof(TModel));
+            // The typed call is funnelled through the untyped core. A caller's mapping func is
+            // wrapped with casts between the generic and plain result types; without one the core
+            // falls back to the AutoMapper conversion.
+            return (BackendResult<TModel>) await SendRequest(method, pathParts, typeof(TModel), typeof(TResponse), headers, urlQueryParams, body, bodyType,
+                mappingFunc == null ? null : (x) => mappingFunc((BackendResultResponse<TResponse>) x));
         }
 
         private async Task<BackendResult> SendRequest(

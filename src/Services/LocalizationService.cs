@@ -328,13 +328,8 @@ namespace Velranex.Core.Implementations.Services
             var modifiedParameters = new List<object>();
             foreach (var parameter in parameters)
             {
-                // A LocalizedString argument adds two entries, its translation and then the
-                // original object. So the positions of any later arguments shift by one.
-                if (parameter is LocalizedString localizedString)
-                {
-                    modifiedParameters.Add(GetString(localizedString));
-                }
-                modifiedParameters.Add(parameter);
+                // A LocalizedString argument is replaced by its translation.
+                modifiedParameters.Add(parameter is LocalizedString localizedString ? GetString(localizedString) : parameter);
             }
 
             // This overload does not pass the chosen language to the template service.
@@ -392,11 +387,7 @@ namespace Velranex.Core.Implementations.Services
             var modifiedParameters = new List<object>();
             foreach (var parameter in parameters)
             {
-                if (parameter is LocalizedString localizedString)
-                {
-                    modifiedParameters.Add(GetString(localizedString));
-                }
-                modifiedParameters.Add(parameter);
+                modifiedParameters.Add(parameter is LocalizedString localizedString ? GetString(localizedString) : parameter);
             }
 
             return templateService.InterpolateText(template, modifiedParameters.ToArray()); ;
@@ -506,9 +497,9 @@ namespace Velranex.Core.Implementations.Services
         /// <returns>URL of the flag image.</returns>
         public string GetLanguageFlagImagePath(CultureInfo cultureInfo)
         {
-            // The config keys are compared to DisplayName, not to Name as used in the constructor.
-            // Single throws when nothing matches or when more than one entry matches.
-            return settings.Languages.Single(x => x.Key == cultureInfo.DisplayName).Value.Image;
+            // The config keys are culture names, as the constructor reads them. Single throws when
+            // nothing matches or when more than one entry matches.
+            return settings.Languages.Single(x => x.Key == cultureInfo.Name).Value.Image;
         }
 
         /// <summary>
@@ -517,7 +508,7 @@ namespace Velranex.Core.Implementations.Services
         /// <returns>URL of the flag image.</returns>
         public string GetLanguageFlagImagePath()
         {
-            return settings.Languages.Single(x => x.Key == ChoseLanguage().DisplayName).Value.Image;
+            return settings.Languages.Single(x => x.Key == ChoseLanguage().Name).Value.Image;
         }
 
         /// <summary>
@@ -632,11 +623,7 @@ namespace Velranex.Core.Implementations.Services
             var modifiedParameters = new List<object>();
             foreach (var parameter in parameters)
             {
-                if (parameter is LocalizedString localizedString)
-                {
-                    modifiedParameters.Add(GetString(localizedString));
-                }
-                modifiedParameters.Add(parameter);
+                modifiedParameters.Add(parameter is LocalizedString localizedString ? GetString(localizedString) : parameter);
             }
 
             return templateService.InterpolateText(template, modifiedParameters.ToArray()); ;
@@ -664,7 +651,13 @@ namespace Velranex.Core.Implementations.Services
         /// <returns>Bool value as a string.</returns>
         public string GetBoolAsString(CultureInfo preferredLanguage, bool value)
         {
-            return string.Empty;
+            CheckInit();
+
+            var language = ChoseLanguage(preferredLanguage);
+
+            var model = (CoreLanguageModel)languageData[language].First(o => o.GetType().Equals(typeof(CoreLanguageModel)));
+
+            return value ? model.General.True : model.General.False;
         }
 
         /// <summary>
