@@ -6,6 +6,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Net.Http;
+using System.Runtime.CompilerServices;
 using AutoMapper;
 using AutoMapper.Extensions.ExpressionMapping;
 using Microsoft.Extensions.Configuration;
@@ -16,7 +17,7 @@ using Velranex.Core.Models.Bases;
 using Velranex.Core.Models.Language;
 using Velranex.Stubs.Browser;
 
-var settingsFile = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../src/wwwroot/appsettings.json"));
+var settingsFile = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(SourceFile()), "../../src/wwwroot/appsettings.json"));
 var config = new ConfigurationBuilder().AddJsonFile(settingsFile).Build();
 var backendUrl = args.Length > 0 ? args[0] : config.GetSection("Backend").Get<BackendSettings>().BaseUrl;
 var siteUrl = new Uri(new Uri(backendUrl), "/").ToString();
@@ -48,3 +49,5 @@ foreach (var county in await bases.GetBase<County>())
 }
 Console.WriteLine($"Localized (hu): {localization.GetString<CoreLanguageModel>(new CultureInfo("hu"), x => x.General.EntryNotFound, "User", 7)}");
 Console.WriteLine($"Logged out: {await authentication.Logout(false)}");
+
+static string SourceFile([CallerFilePath] string path = "") => path;
