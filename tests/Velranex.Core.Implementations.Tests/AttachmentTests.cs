@@ -1,0 +1,42 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Threading.Tasks;
+using Velranex.Core.Models.General;
+using Velranex.Core.Shared.Attachment;
+using Velranex.Core.Shared.General;
+using Xunit;
+
+namespace Velranex.Core.Implementations.Tests
+{
+    public class AttachmentTests
+    {
+        [Fact]
+        public async Task UploadDownloadDelete()
+        {
+            await using var app = await TestApp.StartAsync();
+            var data = new byte[] { 0x25, 0x50, 0x44, 0x46, 9 };
+            var (id, ok) = await app.Attachments.UploadFile(new MemoryStream(data), "application/pdf", AttachmentType.FormInstance, 42);
+            Assert.True(ok);
+
+            var (stream, extension) = await app.Attachments.DownloadFile(id.Value);
+            var copy = new MemoryStream();
+            await stream.CopyToAsync(copy);
+            Assert.Equal(data, copy.ToArray());
+            Assert.Equal(".pdf", extension);
+
+            Assert.True(await app.Attachments.DeleteFile(id.Value));
+            var errors = new List<BackendResult>();
+            Assert.Equal((null, null), await app.Attachments.DownloadFile(id.Value, onLogicError: TestApp.Record(errors)));
+            Assert.Equal(ApiResult.entryNotFound, Assert.Single(errors).Result);
+        }
+
+        [Fact]
+        public async Task ProfilePictureUploadSetsTheProfilesPictureId()
+        {
+            await using var app = await TestApp.StartAsync();
+            var (id, ok) = await app.Attachments.UploadFile(new MemoryStream(new byte[] { 1, 2 }), "image/png", AttachmentType.ProfilePicture, 3);
+            Assert.True(ok);
+            Assert.Equal(id, (await app.Users.GetUserProfile(3)).ProfilePictureId);
+        }
+    }
+}
