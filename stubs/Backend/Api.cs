@@ -350,7 +350,7 @@ internal static class Api
         app.MapPost("/api/document/attachment/{type}/{entityId:int}", async (Store s, HttpRequest q, string type, int entityId) =>
         {
             var kind = AttachmentTypes.FirstOrDefault(t => t.Equals(type, StringComparison.OrdinalIgnoreCase));
-            if (kind == null) return Env(400, "error", "error", null, new JsonObject { ["AttachmentType"] = type });
+            if (kind == null) return Env(400, "error", "error", null, new JsonObject { ["EntityName"] = "AttachmentType", ["EntityId"] = type });
             using var buffer = new MemoryStream();
             await q.Body.CopyToAsync(buffer);
             return L(s, () =>
@@ -385,7 +385,7 @@ internal static class Api
             }
             catch (Exception e) when (e is HttpRequestException or InvalidOperationException or UriFormatException or TaskCanceledException)
             {
-                return Env(500, "error", "internalError", null, new JsonObject { ["Message"] = e.Message });
+                return Env(500, "error", "internalError", null, new JsonObject { ["SystemErrorMessage"] = e.Message });
             }
         });
 

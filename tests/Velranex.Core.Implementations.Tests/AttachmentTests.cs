@@ -28,6 +28,9 @@ namespace Velranex.Core.Implementations.Tests
             var errors = new List<BackendResult>();
             Assert.Equal((null, null), await app.Attachments.DownloadFile(id.Value, onLogicError: TestApp.Record(errors)));
             Assert.Equal(ApiResult.entryNotFound, Assert.Single(errors).Result);
+
+            await app.Attachments.UploadFile(new MemoryStream(data), "application/pdf", (AttachmentType)99, 42, onUnspecifiedError: TestApp.Record(errors));
+            Assert.Equal(ApiResult.error, errors[1].Result);
         }
 
         [Fact]
