@@ -329,7 +329,12 @@ namespace Velranex.Core.Implementations.Services
             foreach (var parameter in parameters)
             {
                 // A LocalizedString argument is replaced by its translation.
-                modifiedParameters.Add(parameter is LocalizedString localizedString ? GetString(localizedString) : parameter);
+                if (parameter is LocalizedString localizedString)
+                {
+                    modifiedParameters.Add(GetString(localizedString));
+                    continue;
+                }
+                modifiedParameters.Add(parameter);
             }
 
             // This overload does not pass the chosen language to the template service.
@@ -387,7 +392,12 @@ namespace Velranex.Core.Implementations.Services
             var modifiedParameters = new List<object>();
             foreach (var parameter in parameters)
             {
-                modifiedParameters.Add(parameter is LocalizedString localizedString ? GetString(localizedString) : parameter);
+                if (parameter is LocalizedString localizedString)
+                {
+                    modifiedParameters.Add(GetString(localizedString));
+                    continue;
+                }
+                modifiedParameters.Add(parameter);
             }
 
             return templateService.InterpolateText(template, modifiedParameters.ToArray()); ;
@@ -623,7 +633,12 @@ namespace Velranex.Core.Implementations.Services
             var modifiedParameters = new List<object>();
             foreach (var parameter in parameters)
             {
-                modifiedParameters.Add(parameter is LocalizedString localizedString ? GetString(localizedString) : parameter);
+                if (parameter is LocalizedString localizedString)
+                {
+                    modifiedParameters.Add(GetString(localizedString));
+                    continue;
+                }
+                modifiedParameters.Add(parameter);
             }
 
             return templateService.InterpolateText(template, modifiedParameters.ToArray()); ;
