@@ -7,7 +7,9 @@ namespace AutoMapper.Extensions.EnumMapping
 {
     public static class EnumMappingExtensions
     {
-        /// <summary>Maps one enum to another by value or by name; MapValue entries win.</summary>
+        /// <summary>
+        /// Maps one enum to another by value; MapValue entries win.
+        /// </summary>
         public static void ConvertUsingEnumMapping<TSource, TDestination>(this IMappingExpression<TSource, TDestination> mappingExpression,
             Action<EnumMappingExpression<TSource, TDestination>> options)
             where TSource : struct, Enum
@@ -24,11 +26,12 @@ namespace AutoMapper.Extensions.EnumMapping
         where TDestination : struct, Enum
     {
         private readonly Dictionary<TSource, TDestination> values = new();
-        private bool byName = true;
 
-        public EnumMappingExpression<TSource, TDestination> MapByName(bool mapByName = true)
+        /// <summary>
+        /// Only mapping by value is stood in for; the library calls MapByName(false).
+        /// </summary>
+        public EnumMappingExpression<TSource, TDestination> MapByName(bool mapByName)
         {
-            byName = mapByName;
             return this;
         }
 
@@ -43,11 +46,6 @@ namespace AutoMapper.Extensions.EnumMapping
             if (values.TryGetValue(source, out var destination))
             {
                 return destination;
-            }
-
-            if (byName)
-            {
-                return Enum.Parse<TDestination>(source.ToString());
             }
 
             return (TDestination)Enum.ToObject(typeof(TDestination), System.Convert.ToInt64(source));

@@ -28,14 +28,11 @@ namespace AutoMapper.Extensions.ExpressionMapping
                 Expression.Call(typeof(MemberSelectorMapper).GetMethod(nameof(MapSelector)), Expression.Convert(sourceExpression, typeof(LambdaExpression)), Expression.Constant(destExpression.Type)),
                 destExpression.Type);
 
-        /// <summary>Rebuilds the selector over the destination's parameter type, keeping a conversion of the result.</summary>
+        /// <summary>
+        /// Rebuilds the selector over the destination's parameter type, keeping a conversion of the result.
+        /// </summary>
         public static LambdaExpression MapSelector(LambdaExpression source, Type destinationType)
         {
-            if (source == null)
-            {
-                return null;
-            }
-
             var parameter = Expression.Parameter(destinationType.GetGenericArguments()[0].GetGenericArguments()[0], source.Parameters[0].Name);
             var body = source.Body is UnaryExpression unary ? unary.Operand : source.Body;
             Expression member = Expression.PropertyOrField(parameter, ((MemberExpression)body).Member.Name);

@@ -92,9 +92,7 @@ internal static class Api
         app.Use(Guard);
         if (Directory.Exists(root))
         {
-            var files = new PhysicalFileProvider(root);
-            app.UseDefaultFiles(new DefaultFilesOptions { FileProvider = files });
-            app.UseStaticFiles(new StaticFileOptions { FileProvider = files, ServeUnknownFileTypes = true });
+            app.UseStaticFiles(new StaticFileOptions { FileProvider = new PhysicalFileProvider(root) });
         }
         MapAuth(app);
         MapUsers(app);
@@ -210,7 +208,7 @@ internal static class Api
         app.MapPost("/api/auth/neak/logout", (Store s, HttpRequest q) =>
         {
             var cond = Query.Parse(q).FirstOrDefault(c => string.Equals(c.Field, "neakLoginToken", StringComparison.OrdinalIgnoreCase));
-            var token = cond.Field != null ? Store.Str(cond.Value) : q.Query["neakLoginToken"].ToString();
+            var token = Store.Str(cond.Value);
             return L(s, () =>
             {
                 if (string.IsNullOrEmpty(token) || !s.NeakTokens.Remove(token)) return Missing("NeakLoginToken", token);
@@ -389,12 +387,7 @@ internal static class Api
             }
         });
 
-        app.MapGet("/api/ui", (Store s, HttpRequest q) =>
-        {
-            var conds = Query.Parse(q).Select(c => string.Equals(c.Field, "Scope", StringComparison.OrdinalIgnoreCase) && Store.Str(c.Value) is "Neutral" or "User"
-                ? c with { Value = Store.Str(c.Value) == "User" ? 1 : 0 } : c).ToList();
-            return L(s, () => Ok(Query.Apply(s["ui"], conds)));
-        });
+        app.MapGet("/api/ui", (Store s, HttpRequest q) => L(s, () => Ok(Query.Apply(q, s["ui"]))));
         app.MapGet("/api/ui/scopes", (Store s) => L(s, () => Ok(s["ui/scopes"])));
         app.MapGet("/api/ui/scope_types", () => Ok(new JsonArray(0, 1)));
         app.MapGet("/api/ui/merged", (Store s) => L(s, () =>

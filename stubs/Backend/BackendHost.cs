@@ -21,30 +21,28 @@ public static class BackendHost
 
     public static WebApplication Build(string[] args, string wwwrootPath = null, string urls = null)
     {
-        var builder = WebApplication.CreateBuilder(new WebApplicationOptions { Args = args, ContentRootPath = Directory.GetCurrentDirectory() });
+        var builder = WebApplication.CreateBuilder(args);
         builder.WebHost.UseUrls(urls ?? builder.Configuration["urls"] ?? DefaultUrls);
         builder.Logging.AddFilter("Microsoft.AspNetCore", LogLevel.Warning);
-        var root = Path.GetFullPath(wwwrootPath ?? builder.Configuration["wwwroot"] ?? FindWwwroot(builder.Environment.ContentRootPath));
-        builder.Services.AddSingleton(new Store(LoadSeed(), root));
+        var root = Path.GetFullPath(wwwrootPath ?? FindWwwroot());
+        builder.Services.AddSingleton(new Store(LoadSeed()));
         var app = builder.Build();
         Api.Map(app, root);
         Console.WriteLine($"[Backend stub] site root: {root}{(Directory.Exists(root) ? "" : " (missing, static files disabled)")}");
         return app;
     }
 
-    public static string FindWwwroot(string contentRoot)
+    static string FindWwwroot()
     {
-        foreach (var start in new[] { contentRoot, AppContext.BaseDirectory })
-            for (var d = new DirectoryInfo(start); d != null; d = d.Parent)
-                if (File.Exists(Path.Combine(d.FullName, "src", "Velranex.Core.Implementations.csproj")))
-                    return Path.Combine(d.FullName, "src", "wwwroot");
-        return Path.Combine(contentRoot, "wwwroot");
+        for (var d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+            if (File.Exists(Path.Combine(d.FullName, "src", "Velranex.Core.Implementations.csproj")))
+                return Path.Combine(d.FullName, "src", "wwwroot");
+        return Path.Combine(AppContext.BaseDirectory, "wwwroot");
     }
 
     static JsonObject LoadSeed()
     {
-        var file = Path.Combine(Path.GetDirectoryName(typeof(BackendHost).Assembly.Location) ?? AppContext.BaseDirectory, "seed.json");
-        using var stream = File.Exists(file) ? File.OpenRead(file) : typeof(BackendHost).Assembly.GetManifestResourceStream("seed.json");
+        using var stream = typeof(BackendHost).Assembly.GetManifestResourceStream("seed.json");
         return JsonNode.Parse(stream)!.AsObject();
     }
 }
@@ -53,7 +51,6 @@ public sealed class RunningBackend : IAsyncDisposable
 {
     readonly WebApplication app;
     readonly Store store;
-    bool stopped;
 
     internal RunningBackend(WebApplication app)
     {
@@ -64,23 +61,15 @@ public sealed class RunningBackend : IAsyncDisposable
 
     public string BaseAddress { get; }
     public Uri BaseUri => new(BaseAddress);
-    public string WwwrootPath => store.Root;
 
     public IReadOnlyList<string> SentLinks
     {
         get { lock (store) return store.SentLinks.ToList(); }
     }
 
-    public async Task StopAsync()
-    {
-        if (stopped) return;
-        stopped = true;
-        await app.StopAsync();
-    }
-
     public async ValueTask DisposeAsync()
     {
-        await StopAsync();
+        await app.StopAsync();
         await app.DisposeAsync();
     }
 }

@@ -6,10 +6,9 @@ using System.Text.Json.Nodes;
 
 namespace Velranex.Stubs.Backend;
 
-internal sealed class Store(JsonObject db, string root)
+internal sealed class Store(JsonObject db)
 {
     public readonly JsonObject Db = db;
-    public readonly string Root = root;
     public readonly Dictionary<string, (int Owner, DateTime Expires)> Tokens = new();
     public readonly Dictionary<string, int> LinkTokens = new();
     public readonly Dictionary<string, string> Tickets = new();
@@ -70,10 +69,11 @@ internal static class Query
         return list;
     }
 
-    public static JsonArray Apply(IEnumerable<JsonNode> items, List<Cond> conds) =>
-        new(items.Where(i => conds.All(c => Match(i, c))).Select(i => i.DeepClone()).ToArray());
-
-    public static JsonArray Apply(HttpRequest q, IEnumerable<JsonNode> items) => Apply(items, Parse(q));
+    public static JsonArray Apply(HttpRequest q, IEnumerable<JsonNode> items)
+    {
+        var conds = Parse(q);
+        return new(items.Where(i => conds.All(c => Match(i, c))).Select(i => i.DeepClone()).ToArray());
+    }
 
     static bool Match(JsonNode item, Cond c)
     {
