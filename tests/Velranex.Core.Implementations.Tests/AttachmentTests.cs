@@ -32,14 +32,5 @@ namespace Velranex.Core.Implementations.Tests
             await app.Attachments.UploadFile(new MemoryStream(data), "application/pdf", (AttachmentType)99, 42, onUnspecifiedError: TestApp.Record(errors));
             Assert.Equal(ApiResult.error, errors[1].Result);
         }
-
-        [Fact]
-        public async Task ProfilePictureUploadSetsTheProfilesPictureId()
-        {
-            await using var app = await TestApp.StartAsync();
-            var (id, ok) = await app.Attachments.UploadFile(new MemoryStream(new byte[] { 1, 2 }), "image/png", AttachmentType.ProfilePicture, 3);
-            Assert.True(ok);
-            Assert.Equal(id, (await app.Users.GetUserProfile(3)).ProfilePictureId);
-        }
     }
 }

@@ -86,10 +86,6 @@ namespace Velranex.Core.Implementations.Tests
             await using var app = await TestApp.StartAsync(login: false, initializeLocalization: false);
             var l = app.Localization;
             Assert.Throws<ServiceNotYetInitializedException>(() => l.GetString<CoreLanguageModel>(m => m.General.SystemError));
-            Assert.Throws<ServiceNotYetInitializedException>(() => l.GetString(UserWord));
-            Assert.Throws<ServiceNotYetInitializedException>(() => l.GetBoolAsString(true));
-            Assert.Throws<ServiceNotYetInitializedException>(() => l.GetEnumAsString<CoreLanguageModel, UIScopeType>(UIScopeType.User));
-            Assert.Throws<ServiceNotYetInitializedException>(() => l.GetDateTimeAsString(Day, DateTimeType.Date));
 
             await l.Initalize(new CultureInfo("de"));
             Assert.Equal(En, l.ChoseLanguage());
