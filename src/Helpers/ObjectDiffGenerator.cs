@@ -6,7 +6,9 @@ using Newtonsoft.Json.Linq;
 
 namespace Velranex.Core.Implementations.Helpers
 {
-    /// <summary>Finds the public properties whose values differ between two objects.</summary>
+    /// <summary>
+    /// Finds the public properties whose values differ between two objects.
+    /// </summary>
     public static class ObjectDiffGenerator
     {
         /// <summary>

@@ -4,7 +4,9 @@ using System.Threading.Tasks;
 
 namespace Velranex.Core.Implementations.Services
 {
-    /// <summary>Reaches the browser's localStorage and sessionStorage through JavaScript interop.</summary>
+    /// <summary>
+    /// Reaches the browser's localStorage and sessionStorage through JavaScript interop.
+    /// </summary>
     public class JavaScriptService : IJavaScriptService
     {
         private readonly IJSRuntime jsRuntime;

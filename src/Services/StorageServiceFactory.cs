@@ -2,7 +2,9 @@ using Velranex.Core.Interfaces.Services;
 
 namespace Velranex.Core.Implementations.Services
 {
-    /// <summary>Hands out the session or the local store, both over the same JavaScript service.</summary>
+    /// <summary>
+    /// Hands out the session or the local store, both over the same JavaScript service.
+    /// </summary>
     public class StorageServiceFactory : IStorageServiceFactory
     {
         private readonly IStorageService sessionStorageService;

@@ -3,7 +3,9 @@ using Velranex.Core.Shared.General;
 
 namespace Velranex.Core.Dtos.General
 {
-    /// <summary>The server's answer envelope: { Result, Type, Parameters, Data }.</summary>
+    /// <summary>
+    /// The server's answer envelope: { Result, Type, Parameters, Data }.
+    /// </summary>
     public class BackendResultResponse
     {
         public ApiResponseResult Result { get; set; }

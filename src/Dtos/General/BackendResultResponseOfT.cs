@@ -6,7 +6,9 @@ namespace Velranex.Core.Dtos.General
 
         public BackendResultResponse() { }
 
-        /// <summary>Wraps a plain envelope with the given data.</summary>
+        /// <summary>
+        /// Wraps a plain envelope with the given data.
+        /// </summary>
         public BackendResultResponse(BackendResultResponse envelope, T data)
         {
             Result = envelope.Result;

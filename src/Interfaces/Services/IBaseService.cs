@@ -1,11 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Velranex.Core.Interfaces.Services;
-using Velranex.Core.Models.Bases;
-using Velranex.Core.Models.Bases.Eeszt;
-using Velranex.Core.Models.Bases.Neak;
-using Velranex.Core.Models.General;
 using Velranex.Core.Models.General.BaseClasses;
 using Velranex.Core.Models.Technical.Query;
 

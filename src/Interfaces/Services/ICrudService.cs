@@ -6,7 +6,9 @@ using Velranex.Core.Models.Technical.Query;
 
 namespace Velranex.Core.Interfaces.Services
 {
-    /// <summary>Create, read, count, update and delete of one model type on its backend path.</summary>
+    /// <summary>
+    /// Create, read, count, update and delete of one model type on its backend path.
+    /// </summary>
     public interface ICrudService<TModel> where TModel : EntityBase
     {
         Task<TModel> Create(TModel model, BackendResultDelegate onSuccess = null, BackendResultDelegate onLogicError = null, BackendResultDelegate onSyntaxError = null, BackendResultDelegate onUnspecifiedError = null);

@@ -2,7 +2,9 @@ using System.Threading.Tasks;
 
 namespace Velranex.Core.Interfaces.Services
 {
-    /// <summary>The browser's localStorage and sessionStorage, reached through JavaScript interop.</summary>
+    /// <summary>
+    /// The browser's localStorage and sessionStorage, reached through JavaScript interop.
+    /// </summary>
     public interface IJavaScriptService
     {
         Task<T> GetItemFromLocalStorage<T>(string key);

@@ -7,7 +7,9 @@ namespace Velranex.Core.Interfaces.Services
 {
     public interface IUiService
     {
-        /// <summary>The module settings types that UI settings are read into, matched by type name.</summary>
+        /// <summary>
+        /// The module settings types that UI settings are read into, matched by type name.
+        /// </summary>
         static List<Type> ModelTypes { get; } = new();
 
         IReadOnlyDictionary<string, UiSettingsModel> Models { get; }

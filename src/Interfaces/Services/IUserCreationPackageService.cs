@@ -1,4 +1,3 @@
-
 namespace Velranex.Core.Interfaces.Services
 {
     public interface IUserCreationPackageService : ICrudService<Models.UserCreationPackage.UserCreationPackage>

@@ -34,10 +34,14 @@ namespace Velranex.Core.Models.General
             JsonSyntaxError = jsonSyntaxError;
         }
 
-        /// <summary>The data of a generic result as object; a plain result has none.</summary>
+        /// <summary>
+        /// The data of a generic result as object; a plain result has none.
+        /// </summary>
         public virtual object GetData() => null;
 
-        /// <summary>Copies the result into a BackendResult&lt;modelType&gt; carrying the given data.</summary>
+        /// <summary>
+        /// Copies the result into a BackendResult&lt;modelType&gt; carrying the given data.
+        /// </summary>
         public static BackendResult MakeGenericBackendResult(BackendResult result, Type modelType, object data = null)
         {
             return MakeGenericBackendResult(modelType, result.Result, result.Type, result.Parameters, result.JsonSyntaxError,

@@ -2,7 +2,9 @@ using System;
 
 namespace Velranex.Core.Models.General
 {
-    /// <summary>A backend result that carries data of the model type.</summary>
+    /// <summary>
+    /// A backend result that carries data of the model type.
+    /// </summary>
     public class BackendResult<T> : BackendResult
     {
         public T Data { get; set; }
@@ -15,7 +17,9 @@ namespace Velranex.Core.Models.General
             Data = data;
         }
 
-        /// <summary>Takes over another result, converting its data (when it has any).</summary>
+        /// <summary>
+        /// Takes over another result, converting its data (when it has any).
+        /// </summary>
         public BackendResult(BackendResult baseResult, Func<object, T> convert)
             : this(baseResult, baseResult.GetData() != null ? convert(baseResult.GetData()) : default(T))
         {

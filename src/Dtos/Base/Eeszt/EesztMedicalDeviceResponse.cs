@@ -1,5 +1,4 @@
 using Velranex.Core.Dtos.Attributes;
-using Velranex.Core.Dtos.Base;
 
 namespace Velranex.Core.Dtos.Base.Eeszt
 {

@@ -1,5 +1,3 @@
-using Velranex.Core.Models.Bases;
-
 namespace Velranex.Core.Models.Bases.Eeszt
 {
     public class EesztMedicalDeviceSubsidization : Base

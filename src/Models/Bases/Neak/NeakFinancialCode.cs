@@ -1,5 +1,3 @@
-using Velranex.Core.Models.Bases;
-
 namespace Velranex.Core.Models.Bases.Neak
 {
     public class NeakFinancialCode : Base
