@@ -61,7 +61,9 @@ namespace Velranex.Core.Implementations.Tests
         public HttpRelayService Relay { get; private set; }
         public UiService Ui { get; private set; }
 
-        /// <summary>Starts the backend and the services; logs in as admin unless asked not to.</summary>
+        /// <summary>
+        /// Starts the backend and the services; logs in as admin unless asked not to.
+        /// </summary>
         public static async Task<TestApp> StartAsync(bool login = true, bool initializeLocalization = true)
         {
             var app = new TestApp();
@@ -99,7 +101,9 @@ namespace Velranex.Core.Implementations.Tests
             return app;
         }
 
-        /// <summary>A callback that keeps every result it is called with.</summary>
+        /// <summary>
+        /// A callback that keeps every result it is called with.
+        /// </summary>
         public static BackendResultDelegate Record(List<BackendResult> results) => result =>
         {
             results.Add(result);
