@@ -666,13 +666,7 @@ namespace Velranex.Core.Implementations.Services
         /// <returns>Bool value as a string.</returns>
         public string GetBoolAsString(CultureInfo preferredLanguage, bool value)
         {
-            CheckInit();
-
-            var language = ChoseLanguage(preferredLanguage);
-
-            var model = (CoreLanguageModel)languageData[language].First(o => o.GetType().Equals(typeof(CoreLanguageModel)));
-
-            return value ? model.General.True : model.General.False;
+            return GetString<CoreLanguageModel>(preferredLanguage, m => value ? m.General.True : m.General.False);
         }
 
         /// <summary>
