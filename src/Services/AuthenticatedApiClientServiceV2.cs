@@ -176,15 +176,18 @@ namespace Velranex.Core.Implementations.Services
 
 			if(valid)
 			{
-				// The Authorization header is added only when the caller passes no headers;
-				// passing any headers sends the request without the bearer token unless the caller
-				// includes it.
+				// The Authorization header is added to the caller's headers, in a copy, unless the
+				// caller includes it.
 				if(headers == null)
 				{
 					headers = new Dictionary<string, string>()
 					{
 						{ "Authorization",  authenticationHeaderValue }
 					};
+				}
+				else if(!headers.ContainsKey("Authorization"))
+				{
+					headers = new Dictionary<string, string>(headers) { { "Authorization", authenticationHeaderValue } };
 				}
 
 				result = await func(headers);
@@ -228,6 +231,10 @@ namespace Velranex.Core.Implementations.Services
 						{ "Authorization",  authenticationHeaderValue }
 					};
 				}
+				else if(!headers.ContainsKey("Authorization"))
+				{
+					headers = new Dictionary<string, string>(headers) { { "Authorization", authenticationHeaderValue } };
+				}
 
 				result = await func(headers);
 			}
@@ -253,6 +260,10 @@ namespace Velranex.Core.Implementations.Services
 					{
 						{ "Authorization",  authenticationHeaderValue }
 					};
+				}
+				else if(!headers.ContainsKey("Authorization"))
+				{
+					headers = new Dictionary<string, string>(headers) { { "Authorization", authenticationHeaderValue } };
 				}
 
 				result = await func(headers);

@@ -67,6 +67,13 @@ namespace Velranex.Core.Implementations.Tests
             var roles = await GetRoles(app);
             Assert.Equal(ApiResult.success, roles.Result);
             Assert.Equal("Administrator", roles.Data[0].Name);
+
+            var headers = new Dictionary<string, string> { ["Accept-Language"] = "en" };
+            var path = new List<string> { "user", "role" };
+            Assert.Equal(ApiResult.success, (await app.AuthenticatedApi.SendAuthenticatedRequest<List<UserRoleResponse>, List<UserRole>>(HttpMethod.Get, path, headers)).Result);
+            Assert.Equal(ApiResult.success, (await app.AuthenticatedApi.SendAuthenticatedRequest(typeof(List<UserRole>), typeof(List<UserRoleResponse>), HttpMethod.Get, path, headers)).Result);
+            Assert.Equal(ApiResult.success, (await app.AuthenticatedApi.SendAuthenticatedRequest(HttpMethod.Get, path, headers)).Result);
+            Assert.Equal("en", Assert.Single(headers).Value);
         }
 
         [Fact]
