@@ -95,9 +95,9 @@ namespace Velranex.Core.Implementations.Services
 			// (null, null).
 			if(response.IsSuccessful && response.Data != null)
 			{
-				// The extension is derived from the response content type; the caller owns the
-				// returned stream and must dispose it.
-				return (response.Data, MimeTypes.MimeTypeMap.GetExtension(response.ContentType, true));
+				// The extension is derived from the response content type, empty for a type the
+				// table does not know; the caller owns the returned stream and must dispose it.
+				return (response.Data, MimeTypes.MimeTypeMap.GetExtension(response.ContentType, false));
 			}
 
 			// Callers can tell a failed download only by the null stream, since no error flag is

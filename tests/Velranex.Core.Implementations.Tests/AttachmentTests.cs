@@ -23,6 +23,8 @@ namespace Velranex.Core.Implementations.Tests
             await stream.CopyToAsync(copy);
             Assert.Equal(data, copy.ToArray());
             Assert.Equal(".pdf", extension);
+            var (unknown, _) = await app.Attachments.UploadFile(new MemoryStream(data), "application/x-unknown", AttachmentType.FormInstance, 42);
+            Assert.Equal("", (await app.Attachments.DownloadFile(unknown.Value)).FileExtension);
 
             Assert.True(await app.Attachments.DeleteFile(id.Value));
             var errors = new List<BackendResult>();
