@@ -196,9 +196,7 @@ namespace Velranex.Core.Implementations.Services
                                                                        path: path,
                                                                        requestHeaders: null, queryParams: query?.GetQueryParams());
             var response = new BackendResult<List<EntityBase>>(result, x => (x as System.Collections.IEnumerable).Cast<EntityBase>().ToList());
-            // The callbacks receive the raw client result here, whereas GetBase passes the wrapped
-            // BackendResult.
-            await errorService.ProcessCallbacks(result, onSuccess, onLogicError, onSyntaxError, onUnspecifiedError);
+            await errorService.ProcessCallbacks(response, onSuccess, onLogicError, onSyntaxError, onUnspecifiedError);
             // Failure, or success with no data, both give an empty list, so callers tell them
             // apart only through the callbacks.
             if (response.IsSuccessful && response.Data != null)
