@@ -326,6 +326,7 @@ namespace Velranex.Core.Implementations.Services
                 return await GetDefaultProfilePicture();
             }
 
+            using (stream)
             using (var memoryStream = new MemoryStream())
             {
                 stream.CopyTo(memoryStream);
@@ -337,8 +338,8 @@ namespace Velranex.Core.Implementations.Services
 
         public async Task<(byte[] data, string mimeType)> GetDefaultProfilePicture()
         {
-            var client = new HttpClient();
-            var response = await client.GetAsync(this.environment.SiteBaseAddress + DEFAULT_PROFILE_PIC_PATH);
+            using var client = new HttpClient();
+            using var response = await client.GetAsync(this.environment.SiteBaseAddress + DEFAULT_PROFILE_PIC_PATH);
 
             // If the site image cannot be fetched, the built-in SVG is returned, so callers always
             // receive some image data and a type.
