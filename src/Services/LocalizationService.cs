@@ -113,11 +113,11 @@ namespace Velranex.Core.Implementations.Services
             // Each language file is fetched from the site base address plus the configured
             // relative file path. The response status is not checked, so an error page body
             // reaches the JSON parser.
-            HttpClient httpClient = new HttpClient();
+            using HttpClient httpClient = new HttpClient();
 
             foreach (var language in settings.Languages)
             {
-                var response = await httpClient.GetAsync(environment.SiteBaseAddress + language.Value.LanguageFile);
+                using var response = await httpClient.GetAsync(environment.SiteBaseAddress + language.Value.LanguageFile);
                 string content = await response.Content.ReadAsStringAsync();
 
                 var models = new List<object>();
@@ -337,8 +337,7 @@ namespace Velranex.Core.Implementations.Services
                 modifiedParameters.Add(parameter);
             }
 
-            // This overload does not pass the chosen language to the template service.
-            return templateService.InterpolateText(template, modifiedParameters.ToArray()); ;
+            return templateService.InterpolateText(language, template, modifiedParameters.ToArray()); ;
         }
 
         /// <summary>
@@ -400,7 +399,7 @@ namespace Velranex.Core.Implementations.Services
                 modifiedParameters.Add(parameter);
             }
 
-            return templateService.InterpolateText(template, modifiedParameters.ToArray()); ;
+            return templateService.InterpolateText(language, template, modifiedParameters.ToArray()); ;
         }
 
         /// <summary>
@@ -641,7 +640,7 @@ namespace Velranex.Core.Implementations.Services
                 modifiedParameters.Add(parameter);
             }
 
-            return templateService.InterpolateText(template, modifiedParameters.ToArray()); ;
+            return templateService.InterpolateText(language, template, modifiedParameters.ToArray()); ;
         }
 
         /// <summary>
