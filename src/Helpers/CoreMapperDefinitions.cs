@@ -89,8 +89,8 @@ namespace Velranex.Core.Implementations.Helpers
             // List<object> so callers get a plain list instead of a JArray.
             CreateMap<JToken, object>().ConvertUsing((src, dst) => {
                 if (src == null) return null;
-                if (src is JValue) return ((JValue)src).ToObject<object>();
-                if (src is JArray) return ((JArray)src).ToObject<List<object>>();
+                if (src is JValue) return src.ToObject<object>();
+                if (src is JArray) return src.ToObject<List<object>>();
                 return src.ToObject<object>();
             });
 

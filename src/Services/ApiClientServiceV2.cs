@@ -305,7 +305,7 @@ namespace Velranex.Core.Implementations.Services
 
                                 // Exceptions thrown by the mapping func are also caught below and
                                 // reported as parsingError.
-                                return (BackendResult)mappingFunc(responseObjFromJsonDeserialize);
+                                return mappingFunc(responseObjFromJsonDeserialize);
                             }
                             catch (Exception e)
                             {
