@@ -202,7 +202,6 @@ namespace Velranex.Core.Implementations.Services
         )
         {
             Type responseDtoType = (responseType == null) ? typeof(BackendResultResponse) : typeof(BackendResultResponse<>).MakeGenericType(responseType);
-            Type responseModelType = (modelType == null) ? typeof(BackendResult) : typeof(BackendResult<>).MakeGenericType(modelType);
 
             var uriBuilder = new UriBuilder(httpClient.BaseAddress?.ToString() + string.Join('/', pathParts));
 

@@ -136,9 +136,7 @@ namespace Velranex.Core.Implementations.Services
                 // types.
                 foreach (var modelType in RegisteredLanguageModels.RegisteredModels)
                 {
-                    bool found = json.TryGetValue(modelType.Name, out var model);
-
-                    if (found)
+                    if (json.TryGetValue(modelType.Name, out var model))
                     {
                         object modelData = model.ToObject(modelType);
 
@@ -337,7 +335,7 @@ namespace Velranex.Core.Implementations.Services
                 modifiedParameters.Add(parameter);
             }
 
-            return templateService.InterpolateText(language, template, modifiedParameters.ToArray()); ;
+            return templateService.InterpolateText(language, template, modifiedParameters.ToArray());
         }
 
         /// <summary>
@@ -399,7 +397,7 @@ namespace Velranex.Core.Implementations.Services
                 modifiedParameters.Add(parameter);
             }
 
-            return templateService.InterpolateText(language, template, modifiedParameters.ToArray()); ;
+            return templateService.InterpolateText(language, template, modifiedParameters.ToArray());
         }
 
         /// <summary>
@@ -640,7 +638,7 @@ namespace Velranex.Core.Implementations.Services
                 modifiedParameters.Add(parameter);
             }
 
-            return templateService.InterpolateText(language, template, modifiedParameters.ToArray()); ;
+            return templateService.InterpolateText(language, template, modifiedParameters.ToArray());
         }
 
         /// <summary>
@@ -790,8 +788,8 @@ namespace Velranex.Core.Implementations.Services
             string mask = ChoseLanguage().DateTimeFormat.ShortDatePattern;
 
             // the mask requires doubled-up month or day for it to work (single input may not record input properly)
-            int monthCount = mask.Sum(x => x == 'M' ? 1 : 0);
-            int dayCount = mask.Sum(x => x == 'd' ? 1 : 0);
+            int monthCount = mask.Count(x => x == 'M');
+            int dayCount = mask.Count(x => x == 'd');
 
             if (monthCount == 1)
             {

@@ -79,15 +79,10 @@ namespace Velranex.Core.Implementations.Services
                 {
                     // A user or type missing from the results leaves that property null rather
                     // than raising an error.
-                    var lowerUserData = users.FirstOrDefault(u => u.EntryId == relation.LowerId);
-                    var upperUserData = users.FirstOrDefault(u => u.EntryId == relation.UpperId);
+                    relation.LowerUser = users.FirstOrDefault(u => u.EntryId == relation.LowerId);
+                    relation.UpperUser = users.FirstOrDefault(u => u.EntryId == relation.UpperId);
 
-                    var type = types.FirstOrDefault(t => t.EntryId == relation.TypeId);
-
-                    relation.LowerUser = lowerUserData;
-                    relation.UpperUser = upperUserData;
-
-                    relation.Type = type;
+                    relation.Type = types.FirstOrDefault(t => t.EntryId == relation.TypeId);
 
                     return relation;
 
