@@ -332,7 +332,7 @@ namespace Velranex.Core.Implementations.Services
                                             [path] = new[] { e.TargetSite.Name }
                                         },
                                         Type = e.TargetSite.Name,
-                                        Status = 400
+                                        Status = (int)HttpStatusCode.BadRequest
                                     }
                                 );
                             }
