@@ -116,9 +116,9 @@ namespace Velranex.Core.Implementations.Services
 			// The whole upload is buffered in memory because the binary request takes a byte
 			// array; a large file costs its full size in memory twice, once in the stream and once
 			// in the array.
-			MemoryStream meStream = new MemoryStream();
-			await streamFile.CopyToAsync(meStream);
-			byte[] buffer = meStream.ToArray();
+			MemoryStream memoryStream = new MemoryStream();
+			await streamFile.CopyToAsync(memoryStream);
+			byte[] buffer = memoryStream.ToArray();
 
 			// The path carries the enum name of the attachment type, for example
 			// document/attachment/FormInstance/42 for a form instance with entity id 42.

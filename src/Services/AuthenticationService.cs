@@ -34,7 +34,7 @@ namespace Velranex.Core.Implementations.Services
 		/// <summary>
 		/// [API-Endpunkt] Parent-Pfad des Authentifizierungsendpunkt.
 		/// </summary>
-		private const string AUTHENTITACION_ENDPOINT_PATH = "auth";
+		private const string AUTHENTICATION_ENDPOINT_PATH = "auth";
 
 		/// <summary>
 		/// [API-Endpunkt] Endpunkt-Pfad des Endpunkts zum Anmelden von Benutzern.
@@ -150,7 +150,7 @@ namespace Velranex.Core.Implementations.Services
 			}
 
 			var response = await apiService.SendRequest<LoginTokenResponse, LoginToken>(HttpMethod.Get,
-				new List<string>() { AUTHENTITACION_ENDPOINT_PATH, LOGIN_ENDPOINT_PATH },
+				new List<string>() { AUTHENTICATION_ENDPOINT_PATH, LOGIN_ENDPOINT_PATH },
 				new Dictionary<string, string>()
 				{
 					{ "Authorization", $"{AUTHENTICATION_TYPE_BASIC} {Convert.ToBase64String(Encoding.UTF8.GetBytes($"{username}:{password}"))}" }
@@ -200,7 +200,7 @@ namespace Velranex.Core.Implementations.Services
 			}
 
 			var response = await this.apiService.SendRequest(HttpMethod.Get,
-				new List<string>() { AUTHENTITACION_ENDPOINT_PATH, LOGOUT_ENDPOINT_PATH },
+				new List<string>() { AUTHENTICATION_ENDPOINT_PATH, LOGOUT_ENDPOINT_PATH },
 				new Dictionary<string, string>()
 				{
 					{ "Authorization", $"{AUTHENTICATION_TYPE_BEARER} {loginToken.Value}" }

@@ -74,7 +74,7 @@ namespace Velranex.Core.Implementations.Services
         /// makes every use of BaseService throw. If two response types map to the same model,
         /// ToDictionary throws on the duplicate key.
         /// </summary>
-        private static readonly Dictionary<Type, string> baseNamesAndResponseTypes = typeof(BaseResponse).Assembly.GetTypes().Where(x => x.IsSubclassOf(typeof(BaseResponse))).
+        private static readonly Dictionary<Type, string> baseNamesByModelType = typeof(BaseResponse).Assembly.GetTypes().Where(x => x.IsSubclassOf(typeof(BaseResponse))).
             ToDictionary(x => dtoModelPairs[x], x => (x.GetCustomAttributes(typeof(BaseNameAttribute), false).First() as BaseNameAttribute)?.Name ?? string.Empty);
         private readonly IAuthenticatedApiClientServiceV2 authenticatedApiClientService;
         private readonly IApiClientServiceV2 apiService;
@@ -87,7 +87,7 @@ namespace Velranex.Core.Implementations.Services
         /// <summary>
         /// Returns a new list on each call, so callers may change it without affecting the lookup.
         /// </summary>
-        public List<Type> BaseTypes => baseNamesAndResponseTypes.Keys.ToList();
+        public List<Type> BaseTypes => baseNamesByModelType.Keys.ToList();
         #endregion
 
         #region Constructors
@@ -103,12 +103,12 @@ namespace Velranex.Core.Implementations.Services
         {
             // Unknown names give a completed null result instead of an exception, and the name
             // overloads turn that into an empty list.
-            if (!baseNamesAndResponseTypes.ContainsValue(baseName))
+            if (!baseNamesByModelType.ContainsValue(baseName))
                 return Task.FromResult<Type?>(null);
             // Single() throws if two response types share one BaseNameAttribute name, so names
             // must stay unique. An attribute whose Name is null maps to an empty string, so an
             // empty baseName can match it.
-            var result = baseNamesAndResponseTypes.Single(x => x.Value == baseName).Key;
+            var result = baseNamesByModelType.Single(x => x.Value == baseName).Key;
             return Task.FromResult<Type?>(result);
         }
 
@@ -118,7 +118,7 @@ namespace Velranex.Core.Implementations.Services
             // backend or any callback.
             if (!dtoModelPairs.Values.Any(x => x == baseType))
                 return new();
-            var pathName = baseNamesAndResponseTypes[baseType];
+            var pathName = baseNamesByModelType[baseType];
             // Reverse lookup from model to DTO type. It relies on each model appearing once in
             // dtoModelPairs, otherwise First() picks whichever entry comes first.
             var dtoType = dtoModelPairs.First(x => x.Value == baseType).Key;
@@ -186,7 +186,7 @@ namespace Velranex.Core.Implementations.Services
         {
             if (!dtoModelPairs.Values.Any(x => x == baseType))
                 return new();
-            var pathName = baseNamesAndResponseTypes[baseType];
+            var pathName = baseNamesByModelType[baseType];
             var dtoType = dtoModelPairs.First(x => x.Value == baseType).Key;
             var dtoListType = typeof(List<>).MakeGenericType(dtoType);
             var listType = typeof(List<>).MakeGenericType(baseType);

@@ -60,7 +60,7 @@ namespace Velranex.Core.Implementations.Services
         private const string FALLBACK_PROFILE_PICT =
             "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<svg xmlns=\"http://www.w3.org/2000/svg\" xmlns:xlink=\"http://www.w3.org/1999/xlink\" version=\"1.1\" width=\"600\" height=\"600\" fill=\"white\"><defs><clipPath id=\"circular-border\"><circle cx=\"300\" cy=\"300\" r=\"280\" /></clipPath><clipPath id=\"avoid-antialiasing-bugs\"><rect width=\"100%\" height=\"498\" /></clipPath></defs><circle cx=\"300\" cy=\"300\" r=\"280\" fill=\"black\" clip-path=\"url(#avoid-antialiasing-bugs)\" /><circle cx=\"300\" cy=\"230\" r=\"115\" /><circle cx=\"300\" cy=\"550\" r=\"205\" clip-path=\"url(#circular-border)\" /></svg>";
 
-        private const string FALLBACK_POFILE_PICT_TYPE = "image/svg+xml";
+        private const string FALLBACK_PROFILE_PICT_TYPE = "image/svg+xml";
 
         private readonly ClinSysConfiguration environment;
 
@@ -347,7 +347,7 @@ namespace Velranex.Core.Implementations.Services
             {
                 // The inline SVG text is encoded as UTF-8 to match the encoding declared in its
                 // XML header.
-                return (System.Text.Encoding.UTF8.GetBytes(FALLBACK_PROFILE_PICT), FALLBACK_POFILE_PICT_TYPE);
+                return (System.Text.Encoding.UTF8.GetBytes(FALLBACK_PROFILE_PICT), FALLBACK_PROFILE_PICT_TYPE);
             }
 
             var stream = await response.Content.ReadAsStreamAsync();
@@ -427,7 +427,7 @@ namespace Velranex.Core.Implementations.Services
             // arbitrary entry.
             if (userBaseData.Count > 1)
             {
-                var resultMulitpleResultException = new BackendResult<UserBaseData>()
+                var multipleMatchesResult = new BackendResult<UserBaseData>()
                 {
                     Data = null,
                     Result = Shared.General.ApiResult.notAllowed,
@@ -436,7 +436,7 @@ namespace Velranex.Core.Implementations.Services
 
                 // This synthetic result goes through the same ProcessCallbacks path as real
                 // responses, so callers handle it with their usual error delegates.
-                await this.errorService.ProcessCallbacks(resultMulitpleResultException, onSuccess, onLogicError, onSyntaxError, onUnspecifiedError);
+                await this.errorService.ProcessCallbacks(multipleMatchesResult, onSuccess, onLogicError, onSyntaxError, onUnspecifiedError);
                 return null;
             }
 
